@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class CarPlayerTrigger : MonoBehaviour
+{
+    private int PlayerMask = 9;
+
+    public bool IsActivated = false;
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    { 
+    }
+
+    private void OnTriggerEnter(Collider other)
+    { 
+        // Layer 9 is compared as a layer index, not a bit mask.
+        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerMask && IsActivated)
+        {
+            // Ends the level only after IsActivated has been set elsewhere.
+            SceneManager.LoadScene("EndScene");
+        }
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// A callback with no arguments or return value.
+/// </summary>
+public delegate void Notify();

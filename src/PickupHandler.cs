@@ -1,0 +1,182 @@
+using UnityEngine;
+
+/// <summary>
+/// World pickup. It shows the model that matches PickupType, and on player contact it grants ammo,
+/// armor or health and removes itself.
+/// </summary>
+public class PickupHandler : MonoBehaviour
+{
+    public PickupType PickupType;
+
+    public GameObject ShotGun;
+    public GameObject Laser;
+    public GameObject Rifle;
+    public GameObject Rocket;
+    public GameObject Armor;
+    public GameObject BigHealth;
+    public GameObject Healer;
+    public GameObject SmallHealth;
+
+    public GameObject SimpleAudioSfxPrefab;
+
+    public AudioClip WeaponPickupAudio;
+    public AudioClip ShieldPickupAudio;
+    public AudioClip HealthPickupAudio;
+    public AudioClip BigHealthPickupAudio;
+
+    /// <summary>
+    /// Compared with GameObject.layer, so this is a layer index, not a bitmask.
+    /// </summary>
+    private const int PlayerLayerMask = 9;
+    private bool isTriggered = false;
+
+    private void Start()
+    {
+        // All eight model references must be assigned. Everything is hidden first so that only the
+        // matching model stays visible.
+        DisableAllItems();
+
+        if (PickupType == PickupType.Shotgun)
+        {
+            ShotGun.SetActive(true);
+        }
+
+        if (PickupType == PickupType.LaserWeapon)
+        {
+            Laser.SetActive(true);
+        }
+
+        if (PickupType == PickupType.RifleWeapon)
+        {
+            Rifle.SetActive(true);
+        }
+
+        if (PickupType == PickupType.RocketWeapon)
+        {
+            Rocket.SetActive(true);
+        }
+
+        if (PickupType == PickupType.Armor)
+        {
+            Armor.SetActive(true);
+        }
+
+        if (PickupType == PickupType.BigHealth)
+        {
+            BigHealth.SetActive(true);
+        }
+
+        if (PickupType == PickupType.HealerItem)
+        {
+            Healer.SetActive(true);
+        }
+        if (PickupType == PickupType.SmallHealth)
+        {
+            SmallHealth.SetActive(true);
+        }
+    }
+
+    private void DisableAllItems()
+    {
+        ShotGun.SetActive(false);
+        Laser.SetActive(false);
+        Rifle.SetActive(false);
+        Rocket.SetActive(false);
+        Armor.SetActive(false);
+        BigHealth.SetActive(false);
+        Healer.SetActive(false);
+        SmallHealth.SetActive(false);
+    }
+
+    // Check For Collision
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other != null && other.gameObject != null)
+        {
+            if(other.gameObject.layer == PlayerLayerMask && !isTriggered)
+            {
+                // Destroy only takes effect at the end of the frame. Without this flag, a second
+                // collider entering in the same frame would grant the pickup twice.
+                isTriggered = true;
+
+                DoAction(other.gameObject);
+
+                // Remove game Object
+                Destroy(gameObject);
+            }
+        }
+    }
+
+    // Do Action
+    private void DoAction(GameObject gameObject)
+    {
+        // The sound plays on a separately spawned object at the player's position. It keeps
+        // playing after this pickup is destroyed.
+        var spawmu = Instantiate(SimpleAudioSfxPrefab, new Vector3(gameObject.transform.position.x,
+                    gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+
+        AudioSource audioS = spawmu.GetComponent<AudioSource>();
+
+        // The player object is expected to carry both components. Weapon pickups need
+        // WeaponHandler and the rest need PlayerHealth.
+        var weaponHandler = gameObject.GetComponent<WeaponHandler>();
+        var playerHealth = gameObject.GetComponent<PlayerHealth>();
+
+        if (PickupType == PickupType.Shotgun)
+        {
+            audioS.clip = WeaponPickupAudio;
+            audioS.Play();
+            // Pickup amounts: shotgun 40, laser 30, rifle 250, rockets 25, armor 45, big health
+            // 100, healer 20, small health 45.
+            weaponHandler.AddAmmo(WeaponType.Shotgun, 40);
+        }
+
+        if (PickupType == PickupType.LaserWeapon)
+        {
+            audioS.clip = WeaponPickupAudio;
+            audioS.Play();
+            weaponHandler.AddAmmo(WeaponType.Laser, 30);
+        }
+
+        if (PickupType == PickupType.RifleWeapon)
+        {
+            audioS.clip = WeaponPickupAudio;
+            audioS.Play();
+            weaponHandler.AddAmmo(WeaponType.Rifle, 250);
+        }
+
+        if (PickupType == PickupType.RocketWeapon)
+        {
+            audioS.clip = WeaponPickupAudio;
+            audioS.Play();
+            weaponHandler.AddAmmo(WeaponType.RocketLauncher, 25);
+        }
+
+        if (PickupType == PickupType.Armor)
+        {
+            audioS.clip = ShieldPickupAudio;
+            audioS.Play();
+            playerHealth.GiveArmor(45);
+        }
+
+        if (PickupType == PickupType.BigHealth)
+        {
+            audioS.clip = BigHealthPickupAudio;
+            audioS.Play();
+            playerHealth.GiveHealth(100);
+        }
+
+        if (PickupType == PickupType.HealerItem)
+        {
+            audioS.clip = HealthPickupAudio;
+            audioS.Play();
+            playerHealth.GiveHealth(20);
+        }
+        if (PickupType == PickupType.SmallHealth)
+        {
+            audioS.clip = HealthPickupAudio;
+            audioS.Play();
+            playerHealth.GiveHealth(45);
+        }
+    }
+}

@@ -212,7 +212,7 @@ public class FlyingCarAI : MonoBehaviour
     /// </summary>
     internal void TriggerCar(FloorType floorType)
     {
-        if (animationPhase == AnimationPhase.Idle && floorType == FloorType.GroundFloor)
+        if (animationPhase == AnimationPhase.Idle && floorType == FloorType.SecondFloor)
         {
             Flying_Start_Audio.Play();
             animationPhase = AnimationPhase.GoUp;
@@ -225,7 +225,7 @@ public class FlyingCarAI : MonoBehaviour
             nextAnimationTimeEnd = Time.time + 3;
         }
 
-        if (floorType == FloorType.GroundFloor && animationPhase != AnimationPhase.Idle && animationPhase != AnimationPhase.GoUp)
+        if (floorType == FloorType.SecondFloor && animationPhase != AnimationPhase.Idle && animationPhase != AnimationPhase.GoUp)
         {
             animationPhase = AnimationPhase.ShootAtSecondFloor;
             nextAnimationTimeEnd = Time.time + 3;

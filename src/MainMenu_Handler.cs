@@ -83,7 +83,7 @@ public class MainMenu_Handler : MonoBehaviour
 			{
                 switch(MenuType)
 				{
-                    case MenuType.Start:
+                    case MenuType.StartGame:
                     {
                         if(nextSceneTriggered == false)
 						{

@@ -36,7 +36,7 @@ public class PickupHandler : MonoBehaviour
         // matching model stays visible.
         DisableAllItems();
 
-        if (PickupType == PickupType.Shotgun)
+        if (PickupType == PickupType.ShotgunWeapon)
         {
             ShotGun.SetActive(true);
         }
@@ -122,7 +122,7 @@ public class PickupHandler : MonoBehaviour
         var weaponHandler = gameObject.GetComponent<WeaponHandler>();
         var playerHealth = gameObject.GetComponent<PlayerHealth>();
 
-        if (PickupType == PickupType.Shotgun)
+        if (PickupType == PickupType.ShotgunWeapon)
         {
             audioS.clip = WeaponPickupAudio;
             audioS.Play();

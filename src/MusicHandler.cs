@@ -246,7 +246,7 @@ public class MusicHandler : MonoBehaviour
 
         if (_fadeOut && Time.time > _nextTime)
         {
-            if (AudioPlayer.volume < 0)
+            if (AudioPlayer.volume <= 0)
             {
                 AudioPlayer.volume = 0;
                 _fadeOut = false;

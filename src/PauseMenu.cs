@@ -189,6 +189,7 @@ public class PauseMenu : MonoBehaviour
     public void GoToMainMenu()
     {
          Time.timeScale = 1;    
+        IsPaused = false;
         if(MusicHandler.Instance != null)
         {
             MusicHandler.Instance.StopMusic();

@@ -343,9 +343,9 @@ public class ProjectileScript : MonoBehaviour
                         rb.isKinematic = true;
                         rb.useGravity = false;
                         StickTo = other.gameObject.transform;
-                        StickOffset = new Vector3(other.gameObject.transform.position.x - gameObject.transform.position.x,
-                            other.gameObject.transform.position.y - gameObject.transform.position.y,
-                            other.gameObject.transform.position.z - gameObject.transform.position.z);
+                        StickOffset = new Vector3(gameObject.transform.position.x - other.gameObject.transform.position.x,
+                            gameObject.transform.position.y - other.gameObject.transform.position.y,
+                            gameObject.transform.position.z - other.gameObject.transform.position.z);
                         ElectroBall = Instantiate(AdditionalEffect, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
                         AlreadyTriggered = true;
                         return;

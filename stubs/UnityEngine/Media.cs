@@ -206,7 +206,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); }
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera"); }
         }
 
         /// <summary>Maps pixels onto the plane at depth z in front of the camera, through its field of view.</summary>

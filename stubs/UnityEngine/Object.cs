@@ -76,7 +76,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (go is T g) found.Add(g);
                 foreach (var c in go.components)
-                    if (c is T t && !(c is Behaviour b && !b.enabled)) found.Add(t);
+                    if (c is T t && !c.destroyed) found.Add(t);
             }
             return found.ToArray();
         }

@@ -47,13 +47,9 @@ namespace UnityEngine
             Engine.ActivationChanged(before, Engine.ActiveTree(this));
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (T)Activator.CreateInstance(typeof(T), true);
             c.gameObject = this;
             components.Add(c);
             Engine.ComponentAdded(c);
@@ -96,9 +92,7 @@ namespace UnityEngine
         public string tag { get { return attachedTo.tag; } set { attachedTo.tag = value; } }
 
         public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string tag) { return attachedTo.tag == tag; }
 
         /// <summary>Host side: called when the component's object first becomes active in the scene.</summary>
         internal virtual void OnHostAwake() { }
@@ -138,8 +132,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -172,8 +164,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 

@@ -21,7 +21,7 @@ namespace UnityEngine
         private static readonly bool[] _buttons = new bool[3], _wasButtons = new bool[3];
         private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         private static HashSet<KeyCode> _down = new HashSet<KeyCode>(), _up = new HashSet<KeyCode>();
-        private static bool[] _buttonDown = new bool[3], _buttonUp = new bool[3];
+        private static readonly bool[] _buttonDown = new bool[3];
 
         /// <summary>Pixels, set by the host.</summary>
         public static Vector3 mousePosition { get; set; }
@@ -40,7 +40,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
         public static bool GetMouseButton(int button) { return _buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return _buttonDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return _buttonUp[button]; }
         public static bool anyKeyDown { get { return _down.Count > 0 || _buttonDown.Any(b => b); } }
         public static float GetAxis(string axisName) { return _axes.TryGetValue(axisName, out var v) ? v : 0f; }
 
@@ -48,11 +47,7 @@ namespace UnityEngine
         {
             _down = new HashSet<KeyCode>(_held.Except(_wasHeld));
             _up = new HashSet<KeyCode>(_wasHeld.Except(_held));
-            for (var i = 0; i < 3; i++)
-            {
-                _buttonDown[i] = _buttons[i] && !_wasButtons[i];
-                _buttonUp[i] = !_buttons[i] && _wasButtons[i];
-            }
+            for (var i = 0; i < 3; i++) _buttonDown[i] = _buttons[i] && !_wasButtons[i];
         }
 
         internal static void EndFrame()
@@ -83,7 +78,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; private set; }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : _frameDelta; } }
 
         public static float timeScale
@@ -97,13 +91,11 @@ namespace UnityEngine
             unscaledDeltaTime = frame;
             _frameDelta = frame * _timeScale;
             time += _frameDelta;
-            frameCount++;
         }
 
         internal static void Reset()
         {
             time = 0f;
-            frameCount = 0;
             _frameDelta = 0f;
             unscaledDeltaTime = 0f;
             _timeScale = 1f;

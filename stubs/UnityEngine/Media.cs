@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float pitch = 1f;
-        public bool loop;
         public bool playOnAwake;
         public float minDistance = 1f;
         public float maxDistance = 500f;
@@ -33,7 +32,7 @@ namespace UnityEngine
 
         public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
 
-        public bool isPlaying { get { return loop ? _playingUntil > float.NegativeInfinity : Time.time < _playingUntil; } }
+        public bool isPlaying { get { return Time.time < _playingUntil; } }
 
         public void Play()
         {
@@ -57,7 +56,6 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip;
-        public float weight;
     }
 
     public class Animator : Behaviour
@@ -82,7 +80,7 @@ namespace UnityEngine
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            return _clips.TryGetValue(layerIndex, out var clip) ? new[] { new AnimatorClipInfo { clip = clip, weight = 1f } } : new AnimatorClipInfo[0];
+            return _clips.TryGetValue(layerIndex, out var clip) ? new[] { new AnimatorClipInfo { clip = clip } } : new AnimatorClipInfo[0];
         }
     }
 
@@ -128,9 +126,8 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { _textures[name] = value; }
         public Texture GetTexture(string name) { return _textures.TryGetValue(name, out var t) ? t : null; }
         public void SetTextureOffset(string name, Vector2 value) { _offsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) { return _offsets.TryGetValue(name, out var v) ? v : Vector2.zero; }
+        public Vector2 GetTextureOffset(string name) { return _offsets.TryGetValue(name, out var v) ? v : default; }
         public void EnableKeyword(string keyword) { _keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { _keywords.Remove(keyword); }
         public bool IsKeywordEnabled(string keyword) { return _keywords.Contains(keyword); }
     }
 
@@ -142,8 +139,6 @@ namespace UnityEngine
         public bool receiveShadows = true;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
         public Material[] sharedMaterials = new Material[0];
-
-        public Material sharedMaterial { get { return sharedMaterials.FirstOrDefault(); } set { sharedMaterials = new[] { value }; } }
 
         /// <summary>Reading gives this renderer its own copies of its materials.</summary>
         public Material[] materials

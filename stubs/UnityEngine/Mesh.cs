@@ -10,9 +10,9 @@ using UnityEngine.Rendering;
 
 namespace Unity.Collections
 {
-    public enum Allocator { Invalid, None, Temp, TempJob, Persistent }
+    public enum Allocator { Temp }
 
-    public struct NativeArray<T> : IDisposable where T : struct
+    public struct NativeArray<T> where T : struct
     {
         internal T[] items;
 
@@ -20,7 +20,6 @@ namespace Unity.Collections
 
         public int Length { get { return items.Length; } }
         public T this[int index] { get { return items[index]; } set { items[index] = value; } }
-        public void Dispose() { }
     }
 }
 

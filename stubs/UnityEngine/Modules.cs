@@ -63,8 +63,5 @@ namespace TMPro
 namespace Cinemachine
 {
     /// <summary>The virtual camera that the scene's camera objects hold; nothing is filmed here.</summary>
-    public class CinemachineVirtualCamera : UnityEngine.Behaviour
-    {
-        public int Priority = 10;
-    }
+    public class CinemachineVirtualCamera : UnityEngine.Behaviour { }
 }

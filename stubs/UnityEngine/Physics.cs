@@ -8,24 +8,18 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, VelocityChange }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
 
+        /// <summary>Force acts over one physics step on a body of mass 1; VelocityChange at once.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Force ? force * Time.fixedDeltaTime : force;
         }
 
         /// <summary>Pushes away from the explosion point, lowered by upwardsModifier, with a linear falloff to the radius.</summary>
@@ -45,8 +39,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
         /// <summary>The world box: BoxCollider's center and size, else a unit cube, scaled by the object's scale.</summary>
         internal virtual void Box(out Vector3 min, out Vector3 max) { Box(Vector3.zero, Vector3.one, out min, out max); }
@@ -73,8 +65,6 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point;
-        public Collider thisCollider;
         public Collider otherCollider;
     }
 
@@ -82,19 +72,13 @@ namespace UnityEngine
     {
         public Collider collider;
         public ContactPoint[] contacts;
-        public Vector3 relativeVelocity;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform { get { return collider?.transform; } }
-        public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
     }
 
     public struct LayerMask
@@ -188,20 +172,13 @@ namespace UnityEngine
                 Engine.Send(pair.b.gameObject, "OnTrigger" + phase, pair.a);
                 return;
             }
-            Engine.Send(pair.a.gameObject, "OnCollision" + phase, Contact(pair.a, pair.b));
-            Engine.Send(pair.b.gameObject, "OnCollision" + phase, Contact(pair.b, pair.a));
+            Engine.Send(pair.a.gameObject, "OnCollision" + phase, Contact(pair.b));
+            Engine.Send(pair.b.gameObject, "OnCollision" + phase, Contact(pair.a));
         }
 
-        private static Collision Contact(Collider self, Collider other)
+        private static Collision Contact(Collider other)
         {
-            var velocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (self.attachedRigidbody?.velocity ?? Vector3.zero);
-            var point = (self.transform.position + other.transform.position) / 2f;
-            return new Collision
-            {
-                collider = other,
-                relativeVelocity = velocity,
-                contacts = new[] { new ContactPoint { point = point, thisCollider = self, otherCollider = other } }
-            };
+            return new Collision { collider = other, contacts = new[] { new ContactPoint { otherCollider = other } } };
         }
 
         /// <summary>The nearest box along the ray within the distance whose layer is in the mask; a box holding the origin is passed over.</summary>
@@ -228,7 +205,7 @@ namespace UnityEngine
                 }
                 if (!hit || enter > exit || enter < 0f || enter > maxDistance || enter >= best) continue;
                 best = enter;
-                hitInfo = new RaycastHit { collider = c, distance = enter, point = origin + dir * enter };
+                hitInfo = new RaycastHit { collider = c };
             }
             return hitInfo.collider != null;
         }

@@ -286,7 +286,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.gameObject.name) { tag = source.gameObject.tag, layer = source.gameObject.layer };
             if (!source.gameObject.activeSelf) go.SetActive(false);
-            go.keptOverLoads = false;
             var t = go.transform;
             if (parent != null) t.SetParent(parent, false);
             t.localPosition = source.localPosition;

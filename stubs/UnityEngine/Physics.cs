@@ -52,7 +52,7 @@ namespace UnityEngine
             max = c + half;
         }
 
-        internal bool Usable { get { return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.isPrefab; } }
+        internal bool Usable { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
     }
 
     public class BoxCollider : Collider

@@ -363,7 +363,7 @@ public class AlienEnemyAI : MonoBehaviour
             zInput = (0.7f);
         }
 
-        if (MovingDirection == Direction.Idle)
+        if (LowerBodyState != LowerBodyStates.Walk)
         {
             zInput = 0;
         }

@@ -231,15 +231,17 @@ public class MusicHandler : MonoBehaviour
     {
         if (_fadeIn && Time.time > _nextTime)
         {
-            // The clamp happens before the add, so the stopping step still adds _step. AudioSource
-            // clamps volume to 0..1.
+            // Once clamped to the cap, the fade stops and adds nothing more. AudioSource clamps
+            // volume to 0..1.
             if (AudioPlayer.volume > _maxVolume)
             {
                 AudioPlayer.volume = _maxVolume;
                 _fadeIn = false;
             }
-
-            AudioPlayer.volume += _step;
+            else
+            {
+                AudioPlayer.volume += _step;
+            }
 
             _nextTime = Time.time + 1.0f;
         }

@@ -133,7 +133,7 @@ public class ProjectileScript : MonoBehaviour
                 init = true;
             }
 
-            if (WeaponType == WeaponType.Pistol)
+            if (WeaponType == WeaponType.Pistol || WeaponType == WeaponType.Rifle)
             {
                 transform.LookAt(mouseTransform);
                 GetComponent<Rigidbody>().velocity = transform.forward * 30f;

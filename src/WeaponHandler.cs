@@ -439,6 +439,7 @@ public class WeaponHandler : MonoBehaviour {
         animDirection = 1;
         weapon = 1f;
         IsAnimating = true;
+        PlayerUpperBodyRotater.IsActive = false;
         // Starts a swap from the holster phase with the blend fully up, and plays the change sound
         // once.
         WeaponChangeAudio.Play();

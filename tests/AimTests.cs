@@ -24,17 +24,24 @@ public class AimTests
         Pose(s.Bones[0], 13, 0, 0);
         Pose(s.Bones[1], 0, 0, -30);
         s.Weapons.AddAmmo(WeaponType.Shotgun, 40);
-        Input.SetAxis("Mouse ScrollWheel", 1);
-        Engine.Frame();
-        s.Bones[0].localRotation = s.Bones[1].localRotation = Quaternion.identity;
-        Aim(11.4f, 10);
-        Assert.False(s.UpperBodyRotater.IsActive);
-        Pose(s.Bones[0], 0, 0, 0);
-        Pose(s.Bones[1], 0, 0, 0);
-        Engine.Seconds(1);
-        Assert.True(s.UpperBodyRotater.IsActive);
-        Pose(s.Bones[0], -14, 0, 0);
-        Pose(s.Bones[1], 0, 0, 32);
+        // To the shotgun by the wheel, back to the pistol by releasing 1.
+        foreach (var (key, spine, arm) in new[] { (KeyCode.None, -14, 32), (KeyCode.Alpha1, -12, 31) })
+        {
+            Input.SetKey(key, true);
+            Engine.Frame();
+            Input.SetKey(key, false);
+            if (key == KeyCode.None) Input.SetAxis("Mouse ScrollWheel", 1);
+            Engine.Frame();
+            s.Bones[0].localRotation = s.Bones[1].localRotation = Quaternion.identity;
+            Aim(11.4f, 10);
+            Assert.False(s.UpperBodyRotater.IsActive);
+            Pose(s.Bones[0], 0, 0, 0);
+            Pose(s.Bones[1], 0, 0, 0);
+            Engine.Seconds(1);
+            Assert.True(s.UpperBodyRotater.IsActive);
+            Pose(s.Bones[0], spine, 0, 0);
+            Pose(s.Bones[1], 0, 0, arm);
+        }
     }
 
     [Fact]

@@ -76,6 +76,8 @@ public class EnemyAITests
         Assert.Equal(1, ai.animator.GetFloat("anim"));
         Engine.Seconds(2.5f);
         Assert.Equal(.9f, ai.animator.GetFloat("anim"), 3);
+        Assert.Equal(0, Vz(ai));
+        Assert.InRange(ai.transform.position.z, 7, 8.5f);
         Object.Destroy(bound);
         ai.Trigger();
         Assert.False(ai.ShieldObj.activeSelf);

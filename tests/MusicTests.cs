@@ -41,8 +41,8 @@ public class MusicTests
         Assert.Equal(0, src.volume);
         Engine.Seconds(1);
         Assert.Equal(0.08f, src.volume, 3);
-        Engine.Seconds(10);
-        Assert.Equal(0.729f, src.volume, 3);
+        Engine.Seconds(12);
+        Assert.Equal(0.649f, src.volume, 3);
         m.SpeechAdd(1);
         Engine.Frames(8);
         Assert.Equal(0.329f, src.volume);
@@ -53,10 +53,9 @@ public class MusicTests
         m.PlayBossMusic();
         Assert.Same(m.BossMusic, src.clip);
         Assert.True(src.isPlaying);
-        Engine.Seconds(12);
-        m.FadeOut();
-        Engine.Seconds(1.1f);
+        Engine.Seconds(13);
         Assert.Equal(0.649f, src.volume, 3);
+        m.FadeOut();
         Engine.Seconds(10);
         Assert.Equal(0, src.volume);
     }

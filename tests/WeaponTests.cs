@@ -137,22 +137,25 @@ public class WeaponTests
     }
 
     [Fact]
-    public void RifleFiresAboutTenRoundsASecondWhileHeld()
+    public void RifleFiresAboutTenRoundsASecondWhileHeldAtTheCursor()
     {
         Arm(3, T.Rifle, 100);
+        int Rounds() => 99 - int.Parse(Ammo);
+        s.ShotgunPickup.SetActive(false);
+        Input.mousePosition = DemoScene.ScreenPoint(.5f, 12);
         Mouse(true);
         Engine.Seconds(0.5f);
-        int n = Shots(3);
+        int n = Rounds();
         Assert.True(s.Managers[2].SFX_Loop.isPlaying);
         Engine.Seconds(1);
-        Assert.InRange(Shots(3) - n, 8, 10);
-        Assert.Equal((99 - Shots(3)).ToString(), Ammo);
+        Assert.InRange(Rounds() - n, 8, 10);
         Mouse(false);
         Engine.Frame();
-        n = Shots(3);
-        Engine.Seconds(0.3f);
-        Assert.Equal(n, Shots(3));
+        n = Rounds();
         Assert.True(s.Managers[2].SFX_End.isPlaying && !s.Managers[2].SFX_Loop.isPlaying);
+        Engine.Seconds(0.5f);
+        Assert.Equal(n, Rounds());
+        Assert.Equal(100 - 3 * n, s.SpiderHealth.health);
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// The example's scene, built in code as the scene file would hold it: the player with health,
 /// five weapons, upper-body aim and voice; the HUD; the pause menu and a checkpoint; the cursor;
 /// a shotgun and an armour pickup; a robot spider to shoot and a killer saw.
-/// Layers: 9 player, 12 enemy body parts, 14 projectiles, 2 the cursor.
+/// Layers: 9 player, 12 enemy body parts, 14 projectiles, 2 the cursor and the saw's own trigger (shots pass it).
 /// </summary>
 public class DemoScene
 {
@@ -292,13 +292,14 @@ public class DemoScene
         SpiderHealth.ExplosionPrefab = Build.Effect("SpiderExplosion", 1f);
         BodyPart("SpiderBody", Spider, SpiderHealth, "AlienBody", new Vector3(0, 0.5f, 0), new Vector3(1.2f, 1, 1.2f));
 
-        Saw = Build.Obj("KillerSaw", null, new Vector3(0, 0.5f, -25));
+        Saw = Build.Obj("KillerSaw", null, new Vector3(0, 0.5f, -25), 2);
         Saw.AddComponent<Rigidbody>().useGravity = false;
         Build.Box(Saw, Vector3.one, true);
         Saw.AddComponent<KillerSawAI>().KillerModelAnimator = Saw.AddComponent<Animator>();
         var sawHealth = Saw.AddComponent<EnemyHealthManager>();
         sawHealth.enemyType = EnemyType.Saw;
         sawHealth.ExplosionPrefab = Build.Effect("SawExplosion", 1f);
+        BodyPart("SawBody", Saw, sawHealth, "AlienBody", Vector3.zero, new Vector3(1.2f, 1.2f, 1.2f));
     }
 
     /// <summary>A hit collider on the body-part layer, joined to its enemy's health.</summary>

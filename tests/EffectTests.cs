@@ -46,11 +46,14 @@ public class EffectTests
         var k = Add<PlayAnimOnKeyUp>("k");
         k.mainProjectile = ps.gameObject; k.mainParticleSystem = ps;
         Engine.Load();
-        Input.SetKey(KeyCode.Space, true); Engine.Frame();
-        Input.SetKey(KeyCode.Space, false); Engine.Frame();
-        Assert.True(ps.gameObject.activeSelf);
-        Engine.Seconds(1.05f);
-        Assert.False(ps.gameObject.activeSelf);
+        for (int i = 0; i < 2; i++)
+        {
+            Input.SetKey(KeyCode.Space, true); Engine.Frame();
+            Input.SetKey(KeyCode.Space, false); Engine.Frame();
+            Assert.True(ps.gameObject.activeSelf);
+            Engine.Seconds(1.05f);
+            Assert.False(ps.gameObject.activeSelf);
+        }
     }
 
     [Fact]

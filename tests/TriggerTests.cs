@@ -33,18 +33,27 @@ public class TriggerTests
     public void PlayerWakesEmitterEnemiesButDestroyedOnes()
     {
         Reset();
-        GameObject p = Body("Player", 0, 9), rock = Body("Rock", 5), a = Build.Obj("A"), b = Build.Obj("B"), c = Build.Obj("C");
-        var e = Emitter(10, false, a, b);
+        GameObject p = Body("Player", 0, 9, "Player_Center"), rock = Body("Rock", 5), b = Build.Obj("B"), c = Build.Obj("C");
+        var e = Emitter(10, false, b);
         var s = Emitter(50, true, c);
+        // A saw placed after its emitter: its Start, and so its first second of waiting, comes when it wakes.
+        var a = Build.Obj("Saw");
+        var saw = a.AddComponent<Rigidbody>();
+        a.AddComponent<KillerSawAI>().KillerModelAnimator = a.AddComponent<Animator>();
+        e.Enemies.Add(a);
         Load();
         Frame();
         Assert.False(a.activeSelf || b.activeSelf || e.GetComponent<MeshRenderer>().enabled);
         Assert.True(c.activeSelf && !s);
         Object.Destroy(b);
         Visit(rock);
+        Seconds(1);
         Assert.True(!a.activeSelf && e);
         Visit(p);
         Assert.True(a.activeSelf && !b.activeSelf && !e);
+        Assert.Equal(0, saw.velocity.z);
+        Seconds(1);
+        Assert.Equal(2, saw.velocity.z);
     }
 
     static Animator Elevator(out ElevatorScript el)

@@ -159,11 +159,10 @@ namespace UnityEngine
         private static void AwakenOne(GameObject go)
         {
             if (!Live(go) || !go.activeInHierarchy) return;
-            var wasAwoken = go.awoken;
             go.awoken = true;
             foreach (var c in go.components.ToList())
             {
-                if (!(c is MonoBehaviour mb)) { if (!wasAwoken) c.OnHostAwake(); }
+                if (!(c is MonoBehaviour mb)) c.OnHostAwake();
                 else if (!mb.awoken) AwakeComponent(mb);
                 else if (mb.isEnabled) Invoke(mb, "OnEnable");
             }
@@ -187,7 +186,7 @@ namespace UnityEngine
 
         private static void Start(MonoBehaviour mb)
         {
-            if (mb.started) return;
+            if (mb.started || mb.destroyed || !mb.isEnabled || !mb.gameObject.activeInHierarchy) return;
             mb.started = true;
             Invoke(mb, "Start");
         }

@@ -94,7 +94,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
 
-        /// <summary>Host side: called when the component's object first becomes active in the scene.</summary>
+        /// <summary>Host side: called each time the component's object becomes active in the scene (play-on-awake).</summary>
         internal virtual void OnHostAwake() { }
     }
 

@@ -186,16 +186,19 @@ namespace UnityEngine
 
         private static void Start(MonoBehaviour mb)
         {
-            if (mb.started || mb.destroyed || !mb.isEnabled || !mb.gameObject.activeInHierarchy) return;
+            if (mb.started || !Runs(mb)) return;
             mb.started = true;
             Invoke(mb, "Start");
         }
+
+        /// <summary>Whether the script still runs at this moment: an earlier call in the same pass may have switched it off.</summary>
+        private static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.isEnabled && mb.gameObject.activeInHierarchy; }
 
         private static void Call(string method)
         {
             foreach (var mb in Behaviours())
             {
-                if (mb.destroyed || !mb.isEnabled || !mb.gameObject.activeInHierarchy) continue;
+                if (!Runs(mb)) continue;
                 Start(mb);
                 Invoke(mb, method);
             }

@@ -251,8 +251,8 @@ public class AlienEnemyAI : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Each frame covers 10% of the gap; for example, going from 0 to 1 gives 0.1. Both results
-        // are discarded at the end of the frame.
+        // Each frame covers 10% of the gap; for example, going from 0 to 1 gives 0.1. Above 0.2 the
+        // result becomes the current value, so the parameter eases toward its target.
         f = Mathf.Lerp(currentAnim, nextAnim, 0.1f);
         ff = Mathf.Lerp(currentAim, nextAim, 0.1f);
 
@@ -280,6 +280,7 @@ public class AlienEnemyAI : MonoBehaviour
         // To smooth out animations between values
         if (f > 0.2)
         {
+            currentAnim = f;
             animator.SetFloat("anim", f);
         }
         else
@@ -291,6 +292,7 @@ public class AlienEnemyAI : MonoBehaviour
         // To smooth out animations between values
         if (ff > 0.2)
         {
+            currentAim = ff;
             animator.SetFloat("aim", ff);
         }
         else
@@ -412,6 +414,10 @@ public class AlienEnemyAI : MonoBehaviour
         if (MAX_PLAYER_DISTANCE > distance)
         {
             PlayerInSight = CheckPlayerInSight();
+        }
+        else
+        {
+            PlayerInSight = false;
         }
     }
 

@@ -33,8 +33,7 @@ public class CollisionListener : MonoBehaviour
 
     void OnCollisionStay(Collision collisionInfo)
     {
-        // Recomputed on every stay callback; Unity doesn't send stay after contact ends, so the
-        // flag can stay true until the next stay.
+        // Recomputed on every stay callback and cleared when a contact ends.
         var isCollisionStay = false;
 
         foreach (var contact in collisionInfo.contacts)
@@ -49,5 +48,10 @@ public class CollisionListener : MonoBehaviour
         }
 
         IsCollisionStay = isCollisionStay;
+    }
+
+    void OnCollisionExit(Collision collisionInfo)
+    {
+        IsCollisionStay = false;
     }
 }

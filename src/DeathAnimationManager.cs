@@ -81,8 +81,13 @@ public class DeathAnimationManager : MonoBehaviour
 
     public void ExplodeBody()
     {
-        // Setting Inited here makes a later TriggerDeath return early, so a body that has burst
-        // apart never also spawns a ragdoll.
+        // Setting Inited here makes a later TriggerDeath or ExplodeBody return early, so a body
+        // bursts apart once and never also spawns a ragdoll.
+        if (Inited)
+        {
+            return;
+        }
+
         Inited = true;
 
         // Offsets are local to the enemy origin in world units; for example the head lands 0.754

@@ -140,14 +140,19 @@ public class PlayerVocal : MonoBehaviour
             return;
         }
 
-        // Values 1..119 are possible. Only 1..10 and 111..119 assign a clip. For the other values,
-        // Play repeats whatever clip is already assigned.
+        // Values 1..119 are possible. Only 1..10 and 111..119 play a quote; the other values play
+        // nothing.
         int random = UnityEngine.Random.Range(1, 120);
 
         if (random > 0 && random <= 10)
         {
             AudioPlayer.clip = Q_Dodge_This;
 
+        }
+
+        if (random > 10 && random <= 110)
+        {
+            return;
         }
 
         if (random > 110)

@@ -193,8 +193,8 @@ public class ProjectileScript : MonoBehaviour
         }
 
         // A projectile is handled on its first qualifying contact only; any later overlaps return
-        // early.
-        isTriggered = true;
+        // early. An explosion object handles every contact for its whole lifetime.
+        isTriggered = !IsExplosion;
 
         if (WeaponType == WeaponType.RocketLauncher)
         {
@@ -206,6 +206,7 @@ public class ProjectileScript : MonoBehaviour
                 {
                     other.gameObject.GetComponent<AlienColConnector>().ExplodeBody();
                 }
+                return;
             }
             else
             {

@@ -75,6 +75,10 @@ public class RobotSpiderAI : MonoBehaviour
             {
                 DoAction();
             }
+            else
+            {
+                zInput = 0;
+            }
         }
     }
 

@@ -7,7 +7,7 @@ public class RotateToPlayer : MonoBehaviour
 {
     GameObject PlayerCenter;
 
-    float speed = 0.001f;
+    float speed = 2f;
 
     bool _lookAtPlayer = false;
 
@@ -34,9 +34,9 @@ public class RotateToPlayer : MonoBehaviour
         {
             Quaternion targetRotation = Quaternion.LookRotation((PlayerCenter.transform.position - transform.position).normalized);
 
-            // The blend factor uses total game time, not frame time, so turning gets faster the
-            // longer the game runs; after 1000 s it snaps fully each frame.
-            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, speed * Time.time);
+            // The blend factor uses frame time, so turning closes the gap at the same pace whatever
+            // the frame rate or the time played.
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, speed * Time.deltaTime);
         }
     }
 }

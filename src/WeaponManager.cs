@@ -524,10 +524,6 @@ public class WeaponManager : MonoBehaviour
                 return;
             }
 
-            // The press itself costs one round, before the first timed round is spent in the burst
-            // loop.
-            WeaponHandler.DecreaseWeaponAmmo(WeaponType.Rifle);
-
             mouseLeftClicked = true;
             // Cleared so FixedUpdate restarts the loop after this new start sound.
             startedLoop = false;

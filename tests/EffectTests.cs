@@ -129,6 +129,10 @@ public class EffectTests
         Engine.Frames(20);
         Assert.Equal(2, n);
         Assert.True(l.GetCollisionStay());
+        head.velocity = Vector3.zero;
+        head.transform.position = new Vector3(0, 0, 20);
+        Engine.Frames(2);
+        Assert.False(l.GetCollisionStay());
     }
 
     [Fact]

@@ -60,6 +60,11 @@ public class EnemyAITests
         Assert.True(vocal.m_AudioSource.isPlaying);
         Assert.Equal(10, vocal.transform.position.z);
         Assert.Equal(-1, ai.transform.localScale.z);
+        p.position = new Vector3(0, 0, -10);
+        Engine.Seconds(1);
+        foreach (var b in Object.FindObjectsOfType<BulletPlayerLookAt>()) Object.Destroy(b.gameObject);
+        Engine.Seconds(2);
+        Assert.Empty(Object.FindObjectsOfType<BulletPlayerLookAt>());
     }
 
     [Fact]
@@ -75,7 +80,7 @@ public class EnemyAITests
         Assert.Equal(-1.4f, Vz(ai), 3);
         Assert.Equal(1, ai.animator.GetFloat("anim"));
         Engine.Seconds(2.5f);
-        Assert.Equal(.9f, ai.animator.GetFloat("anim"), 3);
+        Assert.Equal(0, ai.animator.GetFloat("anim"));
         Assert.Equal(0, Vz(ai));
         Assert.InRange(ai.transform.position.z, 7, 8.5f);
         Object.Destroy(bound);
@@ -119,6 +124,9 @@ public class EnemyAITests
         Engine.Seconds(3);
         Assert.Equal(4, Balls().Length);
         Assert.Equal(1.4f, Vz(s.Spider.transform), 3);
+        s.Player.transform.position = new Vector3(0, 0, 40);
+        Engine.Seconds(3);
+        Assert.Equal(0, Vz(s.Spider.transform));
     }
 
     [Fact]

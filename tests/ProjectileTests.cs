@@ -72,15 +72,16 @@ public class ProjectileTests
         DemoScene.Create();
         var a = EnemyHealthTests.Alien(30);
         var b = EnemyHealthTests.Alien(60);
+        var c = EnemyHealthTests.Alien(31.5f);
         Engine.Load();
         Engine.Frame();
         var rocket = Shoot(WeaponType.RocketLauncher, Part(a, 1));
-        Assert.True(rocket == null && a == null);
+        Assert.True(rocket == null && a == null && c == null);
         Assert.Equal(0, a.health);
-        Assert.Equal(1, N("AlienHeadPrefab"));
+        Assert.Equal(2, N("AlienHeadPrefab"));
         Shoot(WeaponType.ShotgunBig, Part(b, 1));
         Assert.True(b == null);
-        Assert.Equal(2, N("AlienHeadPrefab"));
+        Assert.Equal(3, N("AlienHeadPrefab"));
         Assert.Equal(0, N("Corpse"));
     }
 

@@ -109,6 +109,16 @@ public class SoundTests
         v.PlayHitSound();
         Assert.Contains(s.clip, c[3..]);
         Assert.True(s.isPlaying);
+        v.Q_Dodge_This = v.Q_Eat_This = Build.Clip("Quote", 0.5f);
+        var quotes = 0;
+        for (var i = 0; i < 100; i++)
+        {
+            s.Stop();
+            s.clip = c[0];
+            v.PlayFiringDialog();
+            if (s.isPlaying) { Assert.Same(v.Q_Eat_This, s.clip); quotes++; }
+        }
+        Assert.InRange(quotes, 5, 35);
         var pos = new Vector3(1, 2, 3);
         al.PlayAttackVocal(pos);
         Assert.Equal(pos, ag.transform.position);

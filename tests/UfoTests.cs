@@ -64,6 +64,13 @@ public class UfoTests
         Seconds(8);
         var body = u.RotateToPlayerScript.transform;
         Assert.True(Vector3.Dot(body.forward, (p.transform.position - body.position).normalized) > 0.97f);
+        Time.timeScale = 1000;
+        Frames(60);
+        Time.timeScale = 1;
+        var look = body.forward;
+        p.transform.position = new Vector3(0, 0, 40);
+        Frame();
+        Assert.True(Vector3.Dot(body.forward, look) > 0.9f);
     }
 
     [Fact]

@@ -139,10 +139,16 @@ public class WeaponTests
     [Fact]
     public void RifleFiresAboutTenRoundsASecondWhileHeldAtTheCursor()
     {
-        Arm(3, T.Rifle, 100);
-        int Rounds() => 99 - int.Parse(Ammo);
+        Arm(3, T.Rifle, 1);
+        int Rounds() => 100 - int.Parse(Ammo);
         s.ShotgunPickup.SetActive(false);
         Input.mousePosition = DemoScene.ScreenPoint(.5f, 12);
+        Engine.Seconds(0.5f);
+        Click();
+        Engine.Seconds(0.5f);
+        Assert.Equal(97, s.SpiderHealth.health);
+        Assert.Equal("0", Ammo);
+        s.Weapons.AddAmmo(T.Rifle, 100);
         Mouse(true);
         Engine.Seconds(0.5f);
         int n = Rounds();
@@ -155,7 +161,7 @@ public class WeaponTests
         Assert.True(s.Managers[2].SFX_End.isPlaying && !s.Managers[2].SFX_Loop.isPlaying);
         Engine.Seconds(0.5f);
         Assert.Equal(n, Rounds());
-        Assert.Equal(100 - 3 * n, s.SpiderHealth.health);
+        Assert.Equal(97 - 3 * n, s.SpiderHealth.health);
     }
 
     [Fact]

@@ -44,9 +44,8 @@ public class CarEmitterScript : MonoBehaviour
     }
     void RandomizeCarsTime()
     {
-        // Picks which lane goes first. Random.Range with ints excludes the maximum, and 0 falls in
-        // no branch, so that case leaves all times at 0 and every lane fires on the first frame.
-        int random_order = Random.Range(0, 30);
+        // Picks which lane goes first. Random.Range with ints excludes the maximum, giving 1..29.
+        int random_order = Random.Range(1, 30);
 
         if (random_order > 0 && random_order <= 10)
         {

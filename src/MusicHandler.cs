@@ -122,8 +122,8 @@ public class MusicHandler : MonoBehaviour
     public void SpeechAdd(float length)
     {
         _speechEndTime = Time.time + length;
-        // Begins ducking. Volume then falls 0.1 per frame to the 0.329 floor, stays there until
-        // length seconds pass, and then rises 0.1 per frame back to 0.649.
+        // Begins ducking. Volume then falls 0.1 every 0.1 s to the 0.329 floor, stays there until
+        // length seconds pass, and then rises 0.1 every 0.1 s back to 0.649.
         _moveState = 1;
     }
 
@@ -184,6 +184,10 @@ public class MusicHandler : MonoBehaviour
                 _nextMoveTime = Time.time + _timeStep;
 
             }
+            else
+            {
+                return;
+            }
 
             // The clamp happens only after the volume drops below the floor, so the last step can
             // overshoot before it is corrected.
@@ -215,6 +219,10 @@ public class MusicHandler : MonoBehaviour
             {
                 _nextMoveTime = Time.time + _timeStep;
 
+            }
+            else
+            {
+                return;
             }
 
             if (AudioPlayer.volume > _maxVolume)

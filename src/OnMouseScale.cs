@@ -22,13 +22,13 @@ public class OnMouseScale : MonoBehaviour
     public void PointerEnter()
     {
         // Hover grows the element by 20%; stopping first restarts the select sound on each entry.
-        transform.localScale = new Vector2(XScale * 1.2f,YScale * 1.2f);
+        transform.localScale = new Vector3(XScale * 1.2f,YScale * 1.2f, transform.localScale.z);
         AudioPlayer.Stop();
         AudioPlayer.Play();
     }
 
     public void PointerExit()
     {
-        transform.localScale = new Vector2(XScale ,YScale);
+        transform.localScale = new Vector3(XScale ,YScale, transform.localScale.z);
     }
 }

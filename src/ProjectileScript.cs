@@ -145,7 +145,7 @@ public class ProjectileScript : MonoBehaviour
         {
             if (StickTo == null)
             {
-                var rotation = Quaternion.LookRotation(transform.position, Vector3.up);
+                var rotation = Quaternion.LookRotation(GetComponent<Rigidbody>().velocity, Vector3.up);
                 transform.rotation = rotation;
                 transform.position = new Vector3(fixed_x, transform.position.y, transform.position.z);
             }

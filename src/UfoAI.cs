@@ -82,9 +82,9 @@ public class UfoAI : MonoBehaviour
 
         if(pos != previousPos && inited)
         {
-            // Slerp with a fixed factor of 0.01 per frame closes about 1% of the remaining gap
+            // Lerp with a fixed factor of 0.01 per frame closes about 1% of the remaining gap
             // each frame, so the approach slows as it nears and depends on frame rate.
-            gameObject.transform.position = Vector3.Slerp(gameObject.transform.position, pos, speed );        
+            gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, pos, speed );        
         }
 
         if (Time.time > nextActionTime)

@@ -118,9 +118,9 @@ public class MainMenuTests
         Engine.Load();
         Engine.Frame();
         s.PointerEnter();
-        True(b.transform.localScale == new Vector3(6, 4.8f, 0) && a.isPlaying);
+        True(b.transform.localScale == new Vector3(6, 4.8f, 1) && a.isPlaying);
         s.PointerExit();
-        True(b.transform.localScale == new Vector3(5, 4, 0) && Cursor.texture == tex && Cursor.visible && gui.transform.position == Input.mousePosition);
+        True(b.transform.localScale == new Vector3(5, 4, 1) && Cursor.texture == tex && Cursor.visible && gui.transform.position == Input.mousePosition);
         Equal(new Vector2(16, 10), Cursor.hotspot);
     }
 }

@@ -45,10 +45,10 @@ public class MusicTests
         Assert.Equal(0.649f, src.volume, 3);
         m.SpeechAdd(1);
         Engine.Frames(8);
-        Assert.Equal(0.329f, src.volume);
+        Assert.Equal(0.449f, src.volume, 3);
         Engine.Frames(50);
         Assert.Equal(0.329f, src.volume);
-        Engine.Seconds(0.5f);
+        Engine.Seconds(0.7f);
         Assert.Equal(0.649f, src.volume);
         m.PlayBossMusic();
         Assert.Same(m.BossMusic, src.clip);
@@ -58,6 +58,9 @@ public class MusicTests
         m.FadeOut();
         Engine.Seconds(10);
         Assert.Equal(0, src.volume);
+        m.PlayBossMusic();
+        Engine.Seconds(13);
+        Assert.Equal(0.649f, src.volume, 3);
     }
 
     [Fact]

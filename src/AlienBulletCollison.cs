@@ -3,11 +3,11 @@ using UnityEngine;
 public class AlienBulletCollison : MonoBehaviour
 {
     public LayerMask CollisonMask;
-    private LayerMask PlayerLayerMask;
+    private int PlayerLayer;
 
     void Start()
     {
-        PlayerLayerMask = LayerMask.NameToLayer("Player");
+        PlayerLayer = LayerMask.NameToLayer("Player");
     }
 
     private void OnTriggerEnter(Collider other)
@@ -16,7 +16,7 @@ public class AlienBulletCollison : MonoBehaviour
         // takes the 5 damage.
         if (other != null && other.gameObject != null && (CollisonMask & (1 << other.gameObject.layer)) != 0)
         {
-            if (other.gameObject.layer == PlayerLayerMask)
+            if (other.gameObject.layer == PlayerLayer)
             {
                 PlayerHealth playerHealth = other.gameObject.GetComponent<PlayerHealth>();
                 if (playerHealth != null)

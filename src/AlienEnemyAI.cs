@@ -48,7 +48,7 @@ public class AlienEnemyAI : MonoBehaviour
     // Grab Player last known position
     private GameObject PlayerCenter;
     private bool PlayerInSight = false;
-    private LayerMask PlayerLayerMask;
+    private int PlayerLayer;
 
     //Raycast range mask
     public LayerMask raycastLayerMask;
@@ -141,7 +141,7 @@ public class AlienEnemyAI : MonoBehaviour
             AlienVocalScript = obj.GetComponent<AlienVocalManager>();
         }
 
-        PlayerLayerMask = LayerMask.NameToLayer("Player");
+        PlayerLayer = LayerMask.NameToLayer("Player");
 
         if (DontMove)
         {
@@ -437,7 +437,7 @@ public class AlienEnemyAI : MonoBehaviour
 
             // The ray hits the first object on raycastLayerMask; a wall in between blocks sight
             // only if it is on that mask.
-            if (hit.transform != null && hit.transform.gameObject != null && hit.transform.gameObject.layer == PlayerLayerMask)
+            if (hit.transform != null && hit.transform.gameObject != null && hit.transform.gameObject.layer == PlayerLayer)
             {
                 Debug.DrawRay(EnemyEye.position, myTargetDir, Color.green);
                 return true;

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class CarPlayerTrigger : MonoBehaviour
 {
-    private int PlayerMask = 9;
+    private int PlayerLayer = 9;
 
     public bool IsActivated = false;
     // Start is called before the first frame update
@@ -18,8 +18,7 @@ public class CarPlayerTrigger : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     { 
-        // Layer 9 is compared as a layer index, not a bit mask.
-        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerMask && IsActivated)
+        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerLayer && IsActivated)
         {
             // Ends the level only after IsActivated has been set elsewhere.
             SceneManager.LoadScene("EndScene");

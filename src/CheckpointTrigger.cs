@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class CheckpointTrigger : MonoBehaviour
 {
-    private int PlayerMask = 9;
+    private int PlayerLayer = 9;
     void OnTriggerEnter(Collider other)
     {
-        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerMask)
+        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerLayer)
         {
             // Both trigger and collision entry register the checkpoint; self-destruction keeps it
             // from registering twice.
@@ -16,7 +16,7 @@ public class CheckpointTrigger : MonoBehaviour
 
     void OnCollisionEnter(Collision other)
     {
-        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerMask)
+        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerLayer)
         {
             PauseMenu.Instance.AddCheckpoint(this.gameObject.transform);
             Destroy(this.gameObject);

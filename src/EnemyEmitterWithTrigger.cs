@@ -12,7 +12,7 @@ public class EnemyEmitterWithTrigger : MonoBehaviour
 
     public bool TriggerOnStart = false;
 
-    private int PlayerLayerMask = 9;
+    private int PlayerLayer = 9;
  
     void Start() {
 
@@ -45,7 +45,7 @@ public class EnemyEmitterWithTrigger : MonoBehaviour
     
     private void OnTriggerEnter(Collider other)
     { 
-        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerLayerMask)
+        if (other != null && other.gameObject != null && other.gameObject.layer == PlayerLayer)
         {            
             foreach(GameObject enemy in Enemies)
             {           

@@ -30,10 +30,7 @@ public class KillerSawAI : MonoBehaviour
     private float nextActionTime = 100;
     private bool PlayerInSight = true;
     private GameObject PlayerCenter;
-    /// <summary>
-    /// Despite the name this is a layer index compared to the collider's layer, not a bit mask.
-    /// </summary>
-    private int PlayerLayerMask = 9;
+    private int PlayerLayer = 9;
     private float zInput;
     private float moveSpeed = 2f;
     private MoveDirection _currentDirection;
@@ -165,7 +162,7 @@ public class KillerSawAI : MonoBehaviour
     {
         if (other != null &&
             other.gameObject != null &&
-            other.gameObject.layer == PlayerLayerMask)
+            other.gameObject.layer == PlayerLayer)
         {
             var playerHealthScript = other.gameObject.GetComponent<PlayerHealth>();
             if (playerHealthScript != null)

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Layer 9 entering starts a crossfade from QbMusic to MusicBoss; otherwise N and M nudge volume.
 /// </summary>
 public class MusicFadeTrigger : MonoBehaviour {
-    int PlayerMask = 9;
+    int PlayerLayer = 9;
     float currentMusicVolume = 0.56f;
     private bool isTriggered;
     private bool isAnimating;
@@ -74,7 +74,7 @@ public class MusicFadeTrigger : MonoBehaviour {
     private void OnTriggerEnter(Collider other) {
         if (other != null &&
             other.gameObject != null &&
-            other.gameObject.layer == this.PlayerMask &&
+            other.gameObject.layer == this.PlayerLayer &&
             !this.isTriggered) {
             // A QbMusic volume at or below 0.1 gives a target of zero or less.
             this.currentMusicVolume = this.QbMusic.volume - 0.1f;

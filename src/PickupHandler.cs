@@ -24,10 +24,7 @@ public class PickupHandler : MonoBehaviour
     public AudioClip HealthPickupAudio;
     public AudioClip BigHealthPickupAudio;
 
-    /// <summary>
-    /// Compared with GameObject.layer, so this is a layer index, not a bitmask.
-    /// </summary>
-    private const int PlayerLayerMask = 9;
+    private const int PlayerLayer = 9;
     private bool isTriggered = false;
 
     private void Start()
@@ -93,7 +90,7 @@ public class PickupHandler : MonoBehaviour
     {
         if (other != null && other.gameObject != null)
         {
-            if(other.gameObject.layer == PlayerLayerMask && !isTriggered)
+            if(other.gameObject.layer == PlayerLayer && !isTriggered)
             {
                 // Destroy only takes effect at the end of the frame. Without this flag, a second
                 // collider entering in the same frame would grant the pickup twice.

@@ -9,11 +9,7 @@ public class PlayerFloorTrigger : MonoBehaviour
     public FloorType FloorType;
     public FlyingCarAI FlyingCarAIScript;
 
-    /// <summary>
-    /// Despite its name, this is a layer index compared directly with GameObject.layer, not a bit
-    /// mask.
-    /// </summary>
-    private const int PlayerLayerMask = 9;
+    private const int PlayerLayer = 9;
     // Start is called before the first frame update
     void Start()
     {
@@ -28,7 +24,7 @@ public class PlayerFloorTrigger : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if(other != null && other.gameObject != null && other.gameObject.layer == PlayerLayerMask)
+        if(other != null && other.gameObject != null && other.gameObject.layer == PlayerLayer)
 		{
             FlyingCarAIScript.TriggerCar(FloorType);
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class PlayerKillerScript : MonoBehaviour {
-    int PlayerMask = 9;
+    int PlayerLayer = 9;
     public GameObject VirtualCamera;
     private bool isTriggered;
     private float triggerTime;
@@ -12,7 +12,7 @@ public class PlayerKillerScript : MonoBehaviour {
     private void OnTriggerEnter(Collider other) {
         if (other != null &&
             other.gameObject != null &&
-            other.gameObject.layer == this.PlayerMask) {
+            other.gameObject.layer == this.PlayerLayer) {
             // Each new contact pushes the deadline back a second.
             this.triggerTime = Time.time + 1;
             this.isTriggered = true;
@@ -22,7 +22,7 @@ public class PlayerKillerScript : MonoBehaviour {
     private void OnCollisionEnter(Collision other) {
         if (other != null &&
             other.gameObject != null &&
-            other.gameObject.layer == this.PlayerMask) {
+            other.gameObject.layer == this.PlayerLayer) {
             this.triggerTime = Time.time + 1;
             this.isTriggered = true;
         }

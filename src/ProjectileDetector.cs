@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class ProjectileDetector : MonoBehaviour
 {
-    private const int ProjectileLayermask = 14;
+    private const int ProjectileLayer = 14;
     public UfoAI UfoAIScript;
 
     private void OnTriggerEnter(Collider other)
     {
         if (other != null &&
             other.gameObject != null &&
-            other.gameObject.layer == ProjectileLayermask)
+            other.gameObject.layer == ProjectileLayer)
         {
             if (UfoAIScript != null)
             {

@@ -25,7 +25,7 @@ public class RobotSpiderAI : MonoBehaviour
     private float shootingTime = 100;
     private bool PlayerInSight = false;
     private GameObject PlayerCenter;
-    private int PlayerLayerMask = 9;
+    private int PlayerLayer = 9;
     private Rigidbody rb;
     private float moveSpeed = 2f;
     private float zInput;

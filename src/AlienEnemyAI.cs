@@ -38,10 +38,10 @@ public class AlienEnemyAI : MonoBehaviour
     private bool needUpdateAnimation = false;
     private float currentAnim = 0f;
     private float nextAnim = 0f;
-    private float f = 0;
+    private float lerpedAnim = 0;
     private float currentAim = 0f;
     private float nextAim = 0f;
-    private float ff = 0f;
+    private float lerpedAim = 0f;
 
     private float nextFireRate = 0f;
 
@@ -253,8 +253,8 @@ public class AlienEnemyAI : MonoBehaviour
     {
         // Each frame covers 10% of the gap; for example, going from 0 to 1 gives 0.1. Above 0.2 the
         // result becomes the current value, so the parameter eases toward its target.
-        f = Mathf.Lerp(currentAnim, nextAnim, 0.1f);
-        ff = Mathf.Lerp(currentAim, nextAim, 0.1f);
+        lerpedAnim = Mathf.Lerp(currentAnim, nextAnim, 0.1f);
+        lerpedAim = Mathf.Lerp(currentAim, nextAim, 0.1f);
 
         
 
@@ -278,10 +278,10 @@ public class AlienEnemyAI : MonoBehaviour
         }
 
         // To smooth out animations between values
-        if (f > 0.2)
+        if (lerpedAnim > 0.2)
         {
-            currentAnim = f;
-            animator.SetFloat("anim", f);
+            currentAnim = lerpedAnim;
+            animator.SetFloat("anim", lerpedAnim);
         }
         else
         {
@@ -290,10 +290,10 @@ public class AlienEnemyAI : MonoBehaviour
         }
 
         // To smooth out animations between values
-        if (ff > 0.2)
+        if (lerpedAim > 0.2)
         {
-            currentAim = ff;
-            animator.SetFloat("aim", ff);
+            currentAim = lerpedAim;
+            animator.SetFloat("aim", lerpedAim);
         }
         else
         {

@@ -8,7 +8,7 @@ using UnityEngine;
 public class CarEmitterScript : MonoBehaviour
 {
     private float waitTime = 3.0f;
-    private float animationEdTime = 35f;
+    private float emitterRunTime = 35f;
     private bool car1AnimationEnd = true;
     private bool car2AnimationEnd = true;
     private bool car3AnimationEnd = true;
@@ -26,7 +26,7 @@ public class CarEmitterScript : MonoBehaviour
     private float LeftEmiterTime;
     private float CenterEmiterTime;
     private float RightEmiterTime;
-    private float watcher;
+    private float emitterEndTime;
     private bool endAnimationTriggered;
 
     public List<AudioSource> AudioSource;
@@ -35,7 +35,7 @@ public class CarEmitterScript : MonoBehaviour
     {
         RandomizeCarsTime();
 
-        watcher = Time.time + animationEdTime;
+        emitterEndTime = Time.time + emitterRunTime;
 
         if (AudioSource != null)
         {
@@ -91,9 +91,9 @@ public class CarEmitterScript : MonoBehaviour
         car2AnimationEnd = GetCurrentAnimationEnded(animator2, "car_anim_02_idle");
         car3AnimationEnd = GetCurrentAnimationEnded(animator3, "car_anim_03_idle");
 
-        // The car*Disabled flags start true and are never cleared, so this fires as soon as the
-        // watcher time passes.
-        if (Time.time > watcher && car1Disabled && car2Disabled && car3Disabled && endAnimationTriggered == false)
+        // The car*Disabled flags start true and are never cleared, so this fires as soon as
+        // emitterEndTime passes.
+        if (Time.time > emitterEndTime && car1Disabled && car2Disabled && car3Disabled && endAnimationTriggered == false)
         {
             endAnimationTriggered = true;
             SceneAnimator.SetTrigger("MainCarTrigger");
@@ -101,7 +101,7 @@ public class CarEmitterScript : MonoBehaviour
 
         if (Time.time > LeftEmiterTime)
         {
-            if(Time.time > watcher && car1AnimationEnd == true)
+            if(Time.time > emitterEndTime && car1AnimationEnd == true)
             {
                 // Deactivating the emitter stops Update entirely; return skips the other lanes
                 // this frame.
@@ -113,7 +113,7 @@ public class CarEmitterScript : MonoBehaviour
             LeftEmiterTime = Time.time + 1f + Random.Range(1f, 2f);
             // Pushes this lane back 2 s if its next launch is within 2 s of the nearer other lane,
             // so cars are kept apart.
-            LeftEmiterTime += AddGapeTime(LeftEmiterTime, CenterEmiterTime, RightEmiterTime);
+            LeftEmiterTime += AddGapTime(LeftEmiterTime, CenterEmiterTime, RightEmiterTime);
             RandomCarScript1.SelectRandomCar();
 
             animator1.SetTrigger("Trigger");
@@ -121,7 +121,7 @@ public class CarEmitterScript : MonoBehaviour
 
         if (Time.time > CenterEmiterTime)
         {
-            if (Time.time > watcher && car2AnimationEnd == true)
+            if (Time.time > emitterEndTime && car2AnimationEnd == true)
             {
                 this.gameObject.SetActive(false);
                 car2Disabled = true;
@@ -129,14 +129,14 @@ public class CarEmitterScript : MonoBehaviour
             }
 
             CenterEmiterTime = Time.time + 1f + Random.Range(1f, 2f);
-            CenterEmiterTime += AddGapeTime(CenterEmiterTime, LeftEmiterTime, RightEmiterTime);
+            CenterEmiterTime += AddGapTime(CenterEmiterTime, LeftEmiterTime, RightEmiterTime);
             RandomCarScript2.SelectRandomCar();
             animator2.SetTrigger("Trigger");
         }
 
         if (Time.time > RightEmiterTime)
         {
-            if (Time.time > watcher && car3AnimationEnd == true)
+            if (Time.time > emitterEndTime && car3AnimationEnd == true)
             {
                 this.gameObject.SetActive(false);
                 car3Disabled = true;
@@ -144,7 +144,7 @@ public class CarEmitterScript : MonoBehaviour
             }
 
             RightEmiterTime = Time.time + 1f + Random.Range(1f, 2f);
-            RightEmiterTime += AddGapeTime(RightEmiterTime, CenterEmiterTime, LeftEmiterTime);
+            RightEmiterTime += AddGapTime(RightEmiterTime, CenterEmiterTime, LeftEmiterTime);
             RandomCarScript3.SelectRandomCar();
             animator3.SetTrigger("Trigger");
         }
@@ -156,7 +156,7 @@ public class CarEmitterScript : MonoBehaviour
         return animator.GetCurrentAnimatorClipInfo(0)[0].clip.name == animName;
     }
 
-    private float AddGapeTime(float currentEmiterTime, float otherEmiterTime1, float otherEmiterTime2)
+    private float AddGapTime(float currentEmiterTime, float otherEmiterTime1, float otherEmiterTime2)
     {
         float diff1 = Mathf.Abs(currentEmiterTime - otherEmiterTime1);
         float diff2 = Mathf.Abs(currentEmiterTime - otherEmiterTime2);
@@ -181,6 +181,6 @@ public class CarEmitterScript : MonoBehaviour
 	/// </summary>
 	internal void ResetEmitterTime()
 	{
-        watcher = Time.time + animationEdTime;
+        emitterEndTime = Time.time + emitterRunTime;
     }
 }

@@ -136,12 +136,12 @@ public class DeathAnimationManager : MonoBehaviour
         }
 
         Inited = true;
-        var deaObj = Instantiate(AlienDeadBodyPrefab, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+        var deadBody = Instantiate(AlienDeadBodyPrefab, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
         // Copying the full scale keeps the ragdoll the same size and facing as the enemy it
         // replaces.
-        deaObj.transform.localScale = new Vector3(gameObject.transform.localScale.x, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
-        var deathAnimationScript = deaObj.GetComponent<AlienDeadBodyManager>();
-        deathAnimationScript.UpdateBones(_bones);
+        deadBody.transform.localScale = new Vector3(gameObject.transform.localScale.x, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+        var deadBodyManager = deadBody.GetComponent<AlienDeadBodyManager>();
+        deadBodyManager.UpdateBones(_bones);
 
         Destroy(gameObject);
     }

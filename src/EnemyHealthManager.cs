@@ -87,9 +87,9 @@ public class EnemyHealthManager : MonoBehaviour
 
     public void DestroyAllLasers()
     {
-        foreach (var key in _laserProjectiles)
+        foreach (var laser in _laserProjectiles)
         {
-            var script = key.Value.GetComponent<ProjectileScript>();
+            var script = laser.Value.GetComponent<ProjectileScript>();
             if (script != null)
             {
                 script.DestroyLaser();

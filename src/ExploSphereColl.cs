@@ -19,10 +19,10 @@ public class ExploSphereColl : MonoBehaviour {
         // Matched by exact object name, not by tag.
         if (other.gameObject.name == "Glass")
         {
-           var g = Instantiate(ExploCube, gameObject.transform.position, gameObject.transform.rotation);
+           var cube = Instantiate(ExploCube, gameObject.transform.position, gameObject.transform.rotation);
             // ExploCube needs a Rigidbody. It is launched at 30 units per second toward the glass
             // object's pivot.
-            g.GetComponent<Rigidbody>().velocity = (other.gameObject.transform.position - gameObject.transform.position).normalized * 30f;
+            cube.GetComponent<Rigidbody>().velocity = (other.gameObject.transform.position - gameObject.transform.position).normalized * 30f;
         }
     }
 }

@@ -36,8 +36,8 @@ public class FlyingCarActivator : MonoBehaviour {
             if (CarPiecesPrefab != null) {
                 // Pieces copy the car's position and rotation so the wreck starts where the car
                 // was.
-                var pref = Instantiate(CarPiecesPrefab, new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z), Quaternion.identity);
-                pref.transform.localEulerAngles = new Vector3(other.transform.localEulerAngles.x, other.transform.localEulerAngles.y, other.transform.localEulerAngles.z);
+                var pieces = Instantiate(CarPiecesPrefab, new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z), Quaternion.identity);
+                pieces.transform.localEulerAngles = new Vector3(other.transform.localEulerAngles.x, other.transform.localEulerAngles.y, other.transform.localEulerAngles.z);
                 // The explosion only spawns together with the pieces prefab.
                 if (ExplosionPrefab != null) {
                     Instantiate(ExplosionPrefab, new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z), Quaternion.identity);

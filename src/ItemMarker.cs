@@ -5,7 +5,7 @@ public class ItemMarker : MonoBehaviour
     /// <summary>
     /// Values below are on a 0..255 scale and are divided by 255 when applied.
     /// </summary>
-    private MeshRenderer[] _meshRenderer;
+    private MeshRenderer[] _meshRenderers;
 
     // 1f = bright | 255f = maximum
     private float red = 0f;
@@ -33,9 +33,9 @@ public class ItemMarker : MonoBehaviour
     /// </summary>
     void Start()
     {
-        _meshRenderer = gameObject.GetComponentsInChildren<MeshRenderer>();
+        _meshRenderers = gameObject.GetComponentsInChildren<MeshRenderer>();
 
-        foreach (var mr in _meshRenderer)
+        foreach (var mr in _meshRenderers)
         {
             mr.material.EnableKeyword("_EMISSION");
             mr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
@@ -76,7 +76,7 @@ public class ItemMarker : MonoBehaviour
         blue = blueCurrent / 255f;
 
         // Apply brightness to all Marker Materials
-        foreach (var mr in _meshRenderer)
+        foreach (var mr in _meshRenderers)
         {
             mr.material.SetColor("_EmissionColor", new Color(red, green, blue, 1f));
         }

@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 public class MainMenu_Handler : MonoBehaviour
 {
     private const string MouseColliderName = "Mouse_Collider";
-    private bool _isDoubleSize = false;
-    private float _multipleyer = 1.5f;
+    private bool _isMouseOver = false;
+    private float _multiplier = 1.5f;
     private Vector3 _currentSize;
 
     /// <summary>
@@ -79,7 +79,7 @@ public class MainMenu_Handler : MonoBehaviour
         if(Input.GetMouseButtonDown(0))
 		{
 			// Clicks only count while the cursor collider is touching this item.
-			if(_isDoubleSize)
+			if(_isMouseOver)
 			{
                 switch(MenuType)
 				{
@@ -114,7 +114,7 @@ public class MainMenu_Handler : MonoBehaviour
 		}
 
         // Pulse runs every frame while hovered, independent of the state change below.
-        if(_isDoubleSize)
+        if(_isMouseOver)
         {
             UpdateColor();
         }
@@ -130,14 +130,14 @@ public class MainMenu_Handler : MonoBehaviour
             return;
         }
         
-        if(!_isDoubleSize)
+        if(!_isMouseOver)
         {
             transform.localScale = new Vector3(_currentSize.x, _currentSize.y, _currentSize.z);
             _material.SetColor("_EmissionColor", new Color(255, 255, 255, 1f));
         }
         else
         {
-            transform.localScale = new Vector3(_currentSize.x * _multipleyer, _currentSize.y * _multipleyer, _currentSize.z * _multipleyer);
+            transform.localScale = new Vector3(_currentSize.x * _multiplier, _currentSize.y * _multiplier, _currentSize.z * _multiplier);
 
             PlayAudioClip();
         }
@@ -198,7 +198,7 @@ public class MainMenu_Handler : MonoBehaviour
         {
             Debug.Log("Collision entered:" + collision.gameObject.name);
 
-            _isDoubleSize = true;
+            _isMouseOver = true;
             _nextStateID = 1;
         }
     }
@@ -209,7 +209,7 @@ public class MainMenu_Handler : MonoBehaviour
         {
             Debug.Log("Collision exit:" + collision.gameObject.name);
 
-            _isDoubleSize = false;
+            _isMouseOver = false;
             _nextStateID = 2;
         }
     }

@@ -97,15 +97,15 @@ public static class MeshUtils
             meshTriangles[i] = new int[triangles.Length];
         }
 
-        int meshCount = 0;
-        int meshTriangleCount = 0;
+        int meshVertexCount = 0;
+        int meshIndexCount = 0;
         int[] submeshTriCounts = new int[mesh.subMeshCount];
         for (int v = 0; v < vertices.Length; v++)
         {
             if (vertexVisits[v]) continue;
 
-            meshCount = 0;
-            meshTriangleCount = 0;
+            meshVertexCount = 0;
+            meshIndexCount = 0;
             for (int i = 0; i < mesh.subMeshCount; i++)
             {
                 submeshTriCounts[i] = 0;
@@ -124,24 +124,24 @@ public static class MeshUtils
                 if (vertexVisits[vIdx]) continue;
 
                 vertexVisits[vIdx] = true;
-                outputIndex[vIdx] = meshCount;
+                outputIndex[vIdx] = meshVertexCount;
                 // Vertices in the piece follow breadth-first visit order.
-                meshVerts[meshCount++] = new MeshVertex(vertices[vIdx], normals[vIdx], uvs[vIdx]);
+                meshVerts[meshVertexCount++] = new MeshVertex(vertices[vIdx], normals[vIdx], uvs[vIdx]);
 
                 // all verts with same position are also visited. add their triangles
-                foreach (int otherVert in triangleIndicesContainingVertexIndex[vIdx])
+                foreach (int triangleIndex in triangleIndicesContainingVertexIndex[vIdx])
                 {
                     // Each source triangle is emitted only once across all pieces.
-                    if (triangleVisits[otherVert]) continue;
-                    triangleVisits[otherVert] = true;
+                    if (triangleVisits[triangleIndex]) continue;
+                    triangleVisits[triangleIndex] = true;
 
                     // find all triangle indices
-                    for (int i = otherVert * 3; i < otherVert * 3 + 3; i++)
+                    for (int i = triangleIndex * 3; i < triangleIndex * 3 + 3; i++)
                     {
                         int otherVertIdx = triangles[i];
-                        submeshIndex = subMeshTriangles[otherVert];
+                        submeshIndex = subMeshTriangles[triangleIndex];
                         meshTriangles[submeshIndex][submeshTriCounts[submeshIndex]++] = otherVertIdx;
-                        meshTriangleCount++;
+                        meshIndexCount++;
                         queue.Enqueue(otherVertIdx);
 
                         // Queuing coincident vertices joins faces that touch only through
@@ -153,14 +153,14 @@ public static class MeshUtils
                     }
                 }
             }
-            if (meshCount == 0) continue;
+            if (meshVertexCount == 0) continue;
 
             Mesh result = new Mesh();
             // The total spans all submeshes. Each submesh takes the consecutive range that starts
             // at globalIndex.
-            result.SetIndexBufferParams(meshTriangleCount, IndexFormat.UInt32);
-            result.SetVertexBufferParams(meshCount, layout);
-            result.SetVertexBufferData(meshVerts, 0, 0, meshCount);
+            result.SetIndexBufferParams(meshIndexCount, IndexFormat.UInt32);
+            result.SetVertexBufferParams(meshVertexCount, layout);
+            result.SetVertexBufferData(meshVerts, 0, 0, meshVertexCount);
 
             result.subMeshCount = mesh.subMeshCount;
 

@@ -105,24 +105,24 @@ public class PickupHandler : MonoBehaviour
     }
 
     // Do Action
-    private void DoAction(GameObject gameObject)
+    private void DoAction(GameObject player)
     {
         // The sound plays on a separately spawned object at the player's position. It keeps
         // playing after this pickup is destroyed.
-        var spawmu = Instantiate(SimpleAudioSfxPrefab, new Vector3(gameObject.transform.position.x,
-                    gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+        var sfxObject = Instantiate(SimpleAudioSfxPrefab, new Vector3(player.transform.position.x,
+                    player.transform.position.y, player.transform.position.z), Quaternion.identity);
 
-        AudioSource audioS = spawmu.GetComponent<AudioSource>();
+        AudioSource audioSource = sfxObject.GetComponent<AudioSource>();
 
         // The player object is expected to carry both components. Weapon pickups need
         // WeaponHandler and the rest need PlayerHealth.
-        var weaponHandler = gameObject.GetComponent<WeaponHandler>();
-        var playerHealth = gameObject.GetComponent<PlayerHealth>();
+        var weaponHandler = player.GetComponent<WeaponHandler>();
+        var playerHealth = player.GetComponent<PlayerHealth>();
 
         if (PickupType == PickupType.ShotgunWeapon)
         {
-            audioS.clip = WeaponPickupAudio;
-            audioS.Play();
+            audioSource.clip = WeaponPickupAudio;
+            audioSource.Play();
             // Pickup amounts: shotgun 40, laser 30, rifle 250, rockets 25, armor 45, big health
             // 100, healer 20, small health 45.
             weaponHandler.AddAmmo(WeaponType.Shotgun, 40);
@@ -130,49 +130,49 @@ public class PickupHandler : MonoBehaviour
 
         if (PickupType == PickupType.LaserWeapon)
         {
-            audioS.clip = WeaponPickupAudio;
-            audioS.Play();
+            audioSource.clip = WeaponPickupAudio;
+            audioSource.Play();
             weaponHandler.AddAmmo(WeaponType.Laser, 30);
         }
 
         if (PickupType == PickupType.RifleWeapon)
         {
-            audioS.clip = WeaponPickupAudio;
-            audioS.Play();
+            audioSource.clip = WeaponPickupAudio;
+            audioSource.Play();
             weaponHandler.AddAmmo(WeaponType.Rifle, 250);
         }
 
         if (PickupType == PickupType.RocketWeapon)
         {
-            audioS.clip = WeaponPickupAudio;
-            audioS.Play();
+            audioSource.clip = WeaponPickupAudio;
+            audioSource.Play();
             weaponHandler.AddAmmo(WeaponType.RocketLauncher, 25);
         }
 
         if (PickupType == PickupType.Armor)
         {
-            audioS.clip = ShieldPickupAudio;
-            audioS.Play();
+            audioSource.clip = ShieldPickupAudio;
+            audioSource.Play();
             playerHealth.GiveArmor(45);
         }
 
         if (PickupType == PickupType.BigHealth)
         {
-            audioS.clip = BigHealthPickupAudio;
-            audioS.Play();
+            audioSource.clip = BigHealthPickupAudio;
+            audioSource.Play();
             playerHealth.GiveHealth(100);
         }
 
         if (PickupType == PickupType.HealerItem)
         {
-            audioS.clip = HealthPickupAudio;
-            audioS.Play();
+            audioSource.clip = HealthPickupAudio;
+            audioSource.Play();
             playerHealth.GiveHealth(20);
         }
         if (PickupType == PickupType.SmallHealth)
         {
-            audioS.clip = HealthPickupAudio;
-            audioS.Play();
+            audioSource.clip = HealthPickupAudio;
+            audioSource.Play();
             playerHealth.GiveHealth(45);
         }
     }

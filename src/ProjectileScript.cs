@@ -214,10 +214,10 @@ public class ProjectileScript : MonoBehaviour
 
                 if (AlienBodyPartLayer == other.gameObject.layer)
                 {
-                    var obj = other.gameObject.GetComponent<AlienColConnector>();
-                    if (obj != null)
+                    var connector = other.gameObject.GetComponent<AlienColConnector>();
+                    if (connector != null)
                     {
-                        obj.Damage(100);
+                        connector.Damage(100);
                     }
                 }
 

@@ -90,14 +90,14 @@ public class RobotSpiderAI : MonoBehaviour
         {
             SpiderAnimator.SetFloat("Blend", 0f);
             shootingTime = Time.time + 3;
-            var instance = Instantiate(ElectricityBallPrefab, new Vector3(FireHoleRight.transform.position.x, FireHoleRight.transform.position.y, FireHoleRight.transform.position.z), Quaternion.identity);
-            var rigi = instance.GetComponent<Rigidbody>();
+            var rightBall = Instantiate(ElectricityBallPrefab, new Vector3(FireHoleRight.transform.position.x, FireHoleRight.transform.position.y, FireHoleRight.transform.position.z), Quaternion.identity);
+            var rightBallBody = rightBall.GetComponent<Rigidbody>();
             // The two balls fly along +z and -z at 10, covering both sides whatever the spider's
             // facing.
-            rigi.velocity = new Vector3(0, rb.velocity.y, 10);
-            var instance1 = Instantiate(ElectricityBallPrefab, new Vector3(FireHoleLeft.transform.position.x, FireHoleLeft.transform.position.y, FireHoleLeft.transform.position.z), Quaternion.identity);
-            var rigi1 = instance1.GetComponent<Rigidbody>();
-            rigi1.velocity = new Vector3(0, rb.velocity.y, -10);
+            rightBallBody.velocity = new Vector3(0, rb.velocity.y, 10);
+            var leftBall = Instantiate(ElectricityBallPrefab, new Vector3(FireHoleLeft.transform.position.x, FireHoleLeft.transform.position.y, FireHoleLeft.transform.position.z), Quaternion.identity);
+            var leftBallBody = leftBall.GetComponent<Rigidbody>();
+            leftBallBody.velocity = new Vector3(0, rb.velocity.y, -10);
             ShootingAudioSource.Play();
         } 
 

@@ -7,8 +7,8 @@ public class SpriteCameraRotator : MonoBehaviour {
 	void Start () {
 		// Takes the first camera returned, and that order is not defined. This throws if no camera
 		// exists.
-		Camera[] cam = Camera.FindObjectsOfType<Camera>();
-		target = cam[0].transform;
+		Camera[] cameras = Camera.FindObjectsOfType<Camera>();
+		target = cameras[0].transform;
 	}
 	
 	

@@ -93,8 +93,8 @@ public class UfoManager : MonoBehaviour {
         foreach (KeyValuePair<string, PathNode>  flyingObjecPath in _paths)
         {            
             float distance = Vector3.Distance(position, flyingObjecPath.Value.Position);                     
-            PathVector r = new PathVector(flyingObjecPath.Key, distance, flyingObjecPath.Value.Position);          
-            tempPathVectors.Add(r);
+            PathVector pathVector = new PathVector(flyingObjecPath.Key, distance, flyingObjecPath.Value.Position);          
+            tempPathVectors.Add(pathVector);
         }
 
         var sortedList = tempPathVectors.OrderBy(o => o.Distance).ToList();
@@ -129,7 +129,7 @@ public class UfoManager : MonoBehaviour {
         for(int i = 0; i< paths.Length; i++) 
         {           
           Vector3 parentPosition = paths[i].transform.position;        
-          List<PathVector> pathVector = new List<PathVector>();
+          List<PathVector> neighbours = new List<PathVector>();
 
           for(int j = 0; j<paths.Length; j++)
           {
@@ -143,13 +143,13 @@ public class UfoManager : MonoBehaviour {
                 // Only waypoints closer than 12 units are kept as neighbours.
                 if(distance < 12)
                 {
-                    PathVector r = new PathVector(paths[j].gameObject.name,distance,childPosition);
-                    pathVector.Add(r);
+                    PathVector neighbour = new PathVector(paths[j].gameObject.name,distance,childPosition);
+                    neighbours.Add(neighbour);
                 }
              }           
           } 
           
-          PathNode pathNode = new PathNode(paths[i].gameObject.name,parentPosition,pathVector);
+          PathNode pathNode = new PathNode(paths[i].gameObject.name,parentPosition,neighbours);
 
           if(!_paths.ContainsKey(pathNode.Name))
             _paths.Add(pathNode.Name, pathNode);

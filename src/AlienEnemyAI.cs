@@ -362,7 +362,7 @@ public class AlienEnemyAI : MonoBehaviour
 
         if (MovingDirection == Direction.Right && LowerBodyState == LowerBodyStates.Walk)
         {
-            zInput = (0.7f);
+            zInput = 0.7f;
         }
 
         if (LowerBodyState != LowerBodyStates.Walk)
@@ -498,15 +498,6 @@ public class AlienEnemyAI : MonoBehaviour
         Vector3 localScale = this.transform.localScale;
         localScale.z = dir;
         this.transform.localScale = localScale;
-
-        // These copies are local values and are never written back, so the child colliders are not
-        // changed here.
-        Vector3 temp = HeadCollider.transform.localScale;
-        temp.z = 1;
-        Vector3 temp1 = BodyCollider.transform.localScale;
-        temp1.z = 1;
-        Vector3 temp2 = BoxCollider.transform.localScale;
-        temp2.z = 1;
     }
 
     void LateUpdate()

@@ -60,7 +60,7 @@ public class ProjectileScript : MonoBehaviour
             fixed_x = transform.position.x;
         }
 
-        if (WeaponType == WeaponType.Pistol || WeaponType == WeaponType.Pistol)
+        if (WeaponType == WeaponType.Pistol)
         {
             fixed_x = mouseTransform.position.x;
         }

@@ -9,10 +9,10 @@ public class RandomForce : MonoBehaviour {
 
         if (rb != null) {
             // Random.Range with ints returns 0 to 359.
-            base.transform.eulerAngles = new Vector3(base.transform.eulerAngles.x, Random.Range(0, 360), base.transform.eulerAngles.z); ;
+            transform.eulerAngles = new Vector3(transform.eulerAngles.x, Random.Range(0, 360), transform.eulerAngles.z);
             float forwardForce = 15f;
             rb.isKinematic = false;
-            Vector3 direction = base.transform.forward;
+            Vector3 direction = transform.forward;
             // Y fixed at 1 so every piece lifts off while keeping its horizontal heading.
             direction = new Vector3(direction.x, 1, direction.z);
             rb.AddForce(direction * forwardForce);

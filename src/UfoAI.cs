@@ -58,7 +58,7 @@ public class UfoAI : MonoBehaviour
 
     private void Start()
     {
-        nextActionTime = Time.time + 0.0f;
+        nextActionTime = Time.time;
         PlayerCenter = GameObject.FindWithTag("Player_Center");
         // These are offsets from zero rather than from Time.time, so the first reposition and
         // dodge come 3 to 5 seconds into the scene.
@@ -91,7 +91,7 @@ public class UfoAI : MonoBehaviour
         {
             // Sight checks, repositioning and firing run at most once per second, so the fire
             // cooldown is effectively at least a second.
-            nextActionTime = Time.time + (1f);
+            nextActionTime = Time.time + 1f;
 
             // Only the z axis is measured; with no player found the distance is 1000, so the
             // player is never in sight.
@@ -153,7 +153,7 @@ public class UfoAI : MonoBehaviour
         if (Time.time > nextTimeToFire)
         {
             // Cooldown is 0.8 to 1.3 seconds, but DoAction only runs on the once-per-second tick.
-            nextTimeToFire = Time.time + (0.7f) + UnityEngine.Random.Range(0.1f, 0.6f);
+            nextTimeToFire = Time.time + 0.7f + UnityEngine.Random.Range(0.1f, 0.6f);
             // Shots alternate between the right and left fire holes.
             isShootAtRight = !isShootAtRight;
             ShootingSource.Play();
@@ -221,7 +221,7 @@ public class UfoAI : MonoBehaviour
     {
         // Target keeps the player's x, stays within 2 units of the current height and within 4
         // units of the player along z; UfoManager then snaps it to the nearest free waypoint.
-        Vector3 posNew = (new Vector3(PlayerCenter.transform.position.x, this.transform.position.y + UnityEngine.Random.Range(-2f,2f), PlayerCenter.transform.position.z + UnityEngine.Random.Range(-4f,4f)));                 
+        Vector3 posNew = new Vector3(PlayerCenter.transform.position.x, this.transform.position.y + UnityEngine.Random.Range(-2f,2f), PlayerCenter.transform.position.z + UnityEngine.Random.Range(-4f,4f));                 
         
         pos = UfoManager.Instance.FindNearestPlace(gameObject.transform.GetInstanceID(),posNew);
         PlayPositionChangeSound();

@@ -346,7 +346,7 @@ public class WeaponHandler : MonoBehaviour {
                     weapon = 1f;
                     // The final blend value is the weapon index itself (1–5), not the 1.0 used
                     // while drawing.
-                    animator.SetFloat("weapon", NextWeaponIndex * 1f);
+                    animator.SetFloat("weapon", NextWeaponIndex);
                     WeaponIndex = NextWeaponIndex;
                     IsAnimating = false;
 
